@@ -1,0 +1,2 @@
+// Stand-in for the DOTween library: the game only names its namespace.
+namespace DG.Tweening { }
