@@ -449,24 +449,25 @@ public class GameManager : Singleton<GameManager> {
     public void StartGame() {
 
         ResetTarget();
-        ResetBlackBackground();
         CalculateMotionSpeed();
+        ResetBlackBackground();
         uiManager.ShowGameUI();
 
         Singleton<LevelManager>.Instance.Reset();
 
         GameState = GameState.Playing;
+        OnPlayClicked(null);
 
     }
 
 
     public void EndGame() {
 
+        uiManager.ShowGameVictoryUI();
+
         // AddLevel saves the new level first, so Reset reloads it and recomputes the step target.
         Singleton<LevelManager>.Instance.AddLevel();
         Singleton<LevelManager>.Instance.Reset();
-
-        uiManager.ShowGameVictoryUI();
 
 
         GameState = GameState.Victory;
