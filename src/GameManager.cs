@@ -258,9 +258,11 @@ public class GameManager : Singleton<GameManager> {
 
     }
 
+    // One generator for every draw: generators made one after another can share a clock seed.
+    private static readonly System.Random rand = new System.Random();
+
     // Get a number between min and max parameter
     public int RandomNumber(int min, int max) {
-        var rand = new System.Random();
         return rand.Next(min, max);
     }
 
@@ -322,8 +324,9 @@ public class GameManager : Singleton<GameManager> {
     }
 
     public void RotationBlock() {
-        // Cycles the angle through 0, 90, 180, 270 and back to 0.
-        if (targetMotion.transform.eulerAngles.z >= 270) {
+        // Cycles the angle through 0, 90, 180, 270 and back to 0. The angle is read to the nearest
+        // degree, as the engine's may come back a hair under 270.
+        if (Mathf.RoundToInt(targetMotion.transform.eulerAngles.z) >= 270) {
             targetMotion.transform.eulerAngles = new Vector3(0, 0, 0);
 
         } else {
@@ -335,11 +338,10 @@ public class GameManager : Singleton<GameManager> {
     public void CkeckPointsQuality() {
 
 
-        // Set first so that Update and the buttons stop calling in while the result is pending.
-        // After GameOver it stays true until ResetTarget.
-        pauseToVerifySize = true;
-
         if (currentTargetValue <= gameOverValue) {
+            // Set once the block is at the line, so that Update and the buttons stop calling in
+            // while the result is pending. After GameOver it stays true until ResetTarget.
+            pauseToVerifySize = true;
 
             Debug.Log(targetMotion.transform.localEulerAngles.normalized.z + "  -----  " + gameOver.transform.localEulerAngles.normalized.z);
             // A fit means the block is back at exactly 0°. The hole itself is never rotated.
@@ -384,8 +386,8 @@ public class GameManager : Singleton<GameManager> {
 
     public void ChangeSpriteLevelBackgraund() {
         // The backgrounds list must not be empty. The index is the level divided by the list size,
-        // e.g. with 4 sprites, levels 4–7 use sprite 1.
-        int sprite_number = Singleton<LevelManager>.Instance.CurrentLevel / Singleton<LevelManager>.Instance.backgrounds.Count;
+        // e.g. with 4 sprites, levels 4–7 use sprite 1, and from level 16 the sprites start again.
+        int sprite_number = (Singleton<LevelManager>.Instance.CurrentLevel / Singleton<LevelManager>.Instance.backgrounds.Count) % Singleton<LevelManager>.Instance.backgrounds.Count;
 
         // logica de trocar os backgroud
 

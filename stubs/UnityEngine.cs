@@ -224,6 +224,7 @@ namespace UnityEngine {
 
     public static class Mathf {
         public static int Abs(int value) => Math.Abs(value);
+        public static int RoundToInt(float value) => (int)Math.Round(value);
     }
 
     public static class Random {

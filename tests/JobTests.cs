@@ -27,6 +27,8 @@ public class JobTests : SceneTest {
     [Fact]
     public void RotationTurnsAndSpeedDrops() {
         scene.Tap("play");
+        // Above the hole line there is nothing to judge, so the controls stay live.
+        scene.game.ActionButton();
         float angle = Angle;
 
         Assert.True(scene.Tap("rotation"));
@@ -78,6 +80,12 @@ public class JobTests : SceneTest {
         scene.Wait(1);
         Assert.Equal(8, LevelManager.Instance.TotalLevelSteps);
         Assert.Equal(6.5 - 3.2, Height, 2);
+        Assert.Same(LevelManager.Instance.backgrounds[0], scene.game.background.GetComponent<SpriteRenderer>().sprite);
+
+        // Past the last sprite the backgrounds start again.
+        PlayerPrefs.SetInt("GAME_CURRENTLEVEL", 16);
+        NewScene();
+        scene.Tap("play");
         Assert.Same(LevelManager.Instance.backgrounds[0], scene.game.background.GetComponent<SpriteRenderer>().sprite);
     }
 

@@ -73,6 +73,10 @@ public class RuleTests : SceneTest {
         scene.game.targetMotion.eulerAngles = new Vector3(0, 0, 270);
         scene.Tap("rotation");
         Assert.Equal(0, Angle);
+        // The engine may read 270° back a hair under it.
+        scene.game.targetMotion.eulerAngles = new Vector3(0, 0, 269.9999f);
+        scene.Tap("rotation");
+        Assert.Equal(0, Angle);
 
         scene.Tap("speed");
         scene.Wait(1);
