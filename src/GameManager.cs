@@ -240,7 +240,7 @@ public class GameManager : Singleton<GameManager> {
     public void CalculateMotionSpeed() {
 
         // Example using the values from Start: 2*1.5 + 0.1*level, so level 3 gives 3.3 units/s.
-        normalBlockSpeed = (increaseMotionValue * speedMotionFactor) + (increaseMotionValueByLevel * Singleton<LevelManager>.Instance.CurrentLevel);
+        normalBlockSpeed = (increaseMotionValue * speedMotionFactor) + (increaseMotionValueByLevel * LevelManager.Instance.CurrentLevel);
 
     }
 
@@ -347,7 +347,7 @@ public class GameManager : Singleton<GameManager> {
             // A fit means the block is back at exactly 0°. The hole itself is never rotated.
             if (targetMotion.transform.localEulerAngles.z == 0) {
 
-                Singleton<PointsManager>.Instance.AddGoodPoints();
+                PointsManager.Instance.AddGoodPoints();
                 Timing.RunCoroutine(_WaitToContinue());
 
             } else {
@@ -359,7 +359,7 @@ public class GameManager : Singleton<GameManager> {
     IEnumerator<float> _WaitToContinue() {
         uiManager.HiddenActionButton();
         // The step is counted before the wait. VerifyVictory only sees it once the pause clears.
-        Singleton<LevelManager>.Instance.AddStep();
+        LevelManager.Instance.AddStep();
         yield return Timing.WaitForSeconds(0.5f);
 
         ChangeRandomColor();
@@ -387,11 +387,11 @@ public class GameManager : Singleton<GameManager> {
     public void ChangeSpriteLevelBackgraund() {
         // The backgrounds list must not be empty. The index is the level divided by the list size,
         // e.g. with 4 sprites, levels 4–7 use sprite 1, and from level 16 the sprites start again.
-        int sprite_number = (Singleton<LevelManager>.Instance.CurrentLevel / Singleton<LevelManager>.Instance.backgrounds.Count) % Singleton<LevelManager>.Instance.backgrounds.Count;
+        int sprite_number = (LevelManager.Instance.CurrentLevel / LevelManager.Instance.backgrounds.Count) % LevelManager.Instance.backgrounds.Count;
 
         // logica de trocar os backgroud
 
-        background.GetComponent<SpriteRenderer>().sprite = Singleton<LevelManager>.Instance.backgrounds[sprite_number];
+        background.GetComponent<SpriteRenderer>().sprite = LevelManager.Instance.backgrounds[sprite_number];
 
 
     }
@@ -442,7 +442,7 @@ public class GameManager : Singleton<GameManager> {
         CalculateMotionSpeed();
         uiManager.ShowPrepareUI();
 
-        Singleton<LevelManager>.Instance.Reset();
+        LevelManager.Instance.Reset();
 
         GameState = GameState.Prepare;
 
@@ -455,7 +455,7 @@ public class GameManager : Singleton<GameManager> {
         ResetBlackBackground();
         uiManager.ShowGameUI();
 
-        Singleton<LevelManager>.Instance.Reset();
+        LevelManager.Instance.Reset();
 
         GameState = GameState.Playing;
         OnPlayClicked(null);
@@ -468,8 +468,8 @@ public class GameManager : Singleton<GameManager> {
         uiManager.ShowGameVictoryUI();
 
         // AddLevel saves the new level first, so Reset reloads it and recomputes the step target.
-        Singleton<LevelManager>.Instance.AddLevel();
-        Singleton<LevelManager>.Instance.Reset();
+        LevelManager.Instance.AddLevel();
+        LevelManager.Instance.Reset();
 
 
         GameState = GameState.Victory;
@@ -479,8 +479,8 @@ public class GameManager : Singleton<GameManager> {
 
     public void RestartGame() {
         // * Reset points
-        Singleton<PointsManager>.Instance.Reset();
-        Singleton<LevelManager>.Instance.Reset();
+        PointsManager.Instance.Reset();
+        LevelManager.Instance.Reset();
 
         PrepareStartGame();
         ResetGameOverShowAD();
@@ -497,7 +497,7 @@ public class GameManager : Singleton<GameManager> {
 
     void VerifyVictory() {
         // VerifyEndLevel returns true only once per level, so EndGame runs once.
-        if (Singleton<LevelManager>.Instance.VerifyEndLevel()) {
+        if (LevelManager.Instance.VerifyEndLevel()) {
             EndGame();
         }
     }

@@ -39,49 +39,49 @@ public class PointsManager : Singleton<PointsManager> {
 
     public void Reset() {
         // This only resets ScoreManager.
-        Singleton<ScoreManager>.Instance.Reset();
+        ScoreManager.Instance.Reset();
     }
 
     public void RemovePoints() {
         CurrentPoints = _veryBadPoints;
         LevelMultiplyPoints();
         // RemoveScore subtracts the absolute value, so the sign of _veryBadPoints has no effect.
-        Singleton<ScoreManager>.Instance.RemoveScore(CurrentPoints);
+        ScoreManager.Instance.RemoveScore(CurrentPoints);
     }
 
     public void AddBadPoints() {
         CurrentPoints = _badPoints;
         LevelMultiplyPoints();
-        Singleton<ScoreManager>.Instance.AddScore(CurrentPoints);
+        ScoreManager.Instance.AddScore(CurrentPoints);
     }
 
     public void AddGoodPoints() {
         CurrentPoints = _goodPoints;
         LevelMultiplyPoints();
-        Singleton<ScoreManager>.Instance.AddScore(CurrentPoints);
+        ScoreManager.Instance.AddScore(CurrentPoints);
     }
 
     public void AddVeryGoodPoints() {
         CurrentPoints = _veryGoodPoints;
         LevelMultiplyPoints();
-        Singleton<ScoreManager>.Instance.AddScore(CurrentPoints);
+        ScoreManager.Instance.AddScore(CurrentPoints);
     }
 
     public void AddPerfectPoints() {
         CurrentPoints = _perfectPoints;
         LevelMultiplyPoints();
-        Singleton<ScoreManager>.Instance.AddScore(CurrentPoints);
+        ScoreManager.Instance.AddScore(CurrentPoints);
     }
 
     public void AddUltraPerfectPoints() {
         CurrentPoints = _ultraPerfectPoints;
         LevelMultiplyPoints();
-        Singleton<ScoreManager>.Instance.AddScore(CurrentPoints);
+        ScoreManager.Instance.AddScore(CurrentPoints);
     }
 
     public void LevelMultiplyPoints() {
         // Example: 20 good points at level 3 give 60. At level 0 every award is 0.
-        CurrentPoints *= Singleton<LevelManager>.Instance.CurrentLevel;
+        CurrentPoints *= LevelManager.Instance.CurrentLevel;
     }
 
 }
