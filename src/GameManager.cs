@@ -273,8 +273,8 @@ public class GameManager : Singleton<GameManager> {
             Destroy(item.gameObject);
         }
 
-        GameObject test = Instantiate(blocks[index].gameObject, new Vector3(0f, 0f, 0f), Quaternion.identity) as GameObject;
-        test.transform.SetParent(targetMotion, false);
+        GameObject block = Instantiate(blocks[index].gameObject, new Vector3(0f, 0f, 0f), Quaternion.identity);
+        block.transform.SetParent(targetMotion, false);
 
         // The upper bound is exclusive, so the start angle is 90, 180 or 270°. A block never
         // spawns already fitted.
@@ -292,8 +292,8 @@ public class GameManager : Singleton<GameManager> {
             Destroy(item.gameObject);
         }
 
-        GameObject testHole = Instantiate(holes[index].gameObject, new Vector3(0f, 0f, 0f), Quaternion.identity) as GameObject;
-        testHole.transform.SetParent(gameOver, false);
+        GameObject hole = Instantiate(holes[index].gameObject, new Vector3(0f, 0f, 0f), Quaternion.identity);
+        hole.transform.SetParent(gameOver, false);
     }
 
     public void ActionButton() {
